@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+
+namespace ArduinoRCClientForPCCommon
+{
+    public class CommonPathes
+    {
+        /// <summary>
+        /// The path of the program files is fixed.
+        /// </summary>
+        public static string ProgramFilesPath = Application.StartupPath;
+        /// <summary>
+        /// The path of the program data can change.
+        /// </summary>
+        public static string ProgramDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Arduino LIRC PC Tools";
+    }
+}

@@ -1,0 +1,70 @@
+using ArduinoRCClientForPCCommon;
+using System;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace ArduinoRCClientForPCCommon
+{
+    [XmlRoot("RemoteControl")]
+    public class RemoteControlInfo
+    {
+        // These properties will be persisted.
+        [XmlElement("Name")] public string Name { get; set; }
+        [XmlElement("Code")] public byte Code { get; set; }
+        [XmlElement("PictureFilePath")] public string PictureFilePath { get; set; }
+
+        [XmlArray("Keys")]
+        [XmlArrayItem(ElementName = "Key", IsNullable = false, Type = typeof(RemoteControlKeyInfo))]
+        public RemoteControlKeyInfo[] Keys { get; set; }
+
+        // These variables will not be persisted and are used locally.
+        private string mXMLFilePath;
+
+        /// <summary>
+        /// Initialize a new instance of RemoteControlInfo class.
+        /// </summary>
+        public RemoteControlInfo()
+        {
+        }
+
+        /// <summary>
+        /// Loads a RemoteControlInfo object from an XML.
+        /// </summary>
+        /// <param name="xmlFile">Path and name of the xml file.</param>
+        /// <returns>RemoteControlInfo object.</returns>
+        public static RemoteControlInfo LoadFromXML(string xmlFile)
+        {
+            RemoteControlInfo r = null;
+
+            try
+            {
+                XmlSerializer x = new XmlSerializer(typeof(RemoteControlInfo));
+                TextReader t = new StreamReader(xmlFile);
+
+                object o = (object)x.Deserialize(t);
+                r = (RemoteControlInfo)o;
+
+                t.Close();
+
+                r.mXMLFilePath = xmlFile;
+            }
+            catch { }
+
+            return r;
+        }
+
+        public void SaveToXML()
+        {
+            try
+            {
+                XmlSerializer x = new XmlSerializer(typeof(RemoteControlInfo));
+
+                using (TextWriter writer = new StreamWriter(mXMLFilePath))
+                {
+                    x.Serialize(writer, this);
+                }
+            }
+            catch { }
+        }
+    }
+}
