@@ -182,7 +182,7 @@ namespace ArduinoRCClientForPCCommon
         private int mNumberOfWheelClicks = 0;
         private double mZoomFactor = 1;
         private Size mOriginalImageSize = new Size();
-        private SensitiveArea.eSources mSource = SensitiveArea.eSources.RCTraining;
+        private SensitiveArea.eSources mSource = SensitiveArea.eSources.Calibrate;
 
         public void BuildRemoteControl(RemoteControlInfo rc, SensitiveArea.eSources source)
         {
@@ -191,12 +191,12 @@ namespace ArduinoRCClientForPCCommon
 
             mSource = source;
 
-            string rcFileName = CommonPathes.ProgramDataPath + "\\" + rc.PictureFilePath;
+            string rcFileName = System.IO.Path.Combine(CommonPathes.ProgramDataPath, rc.PictureFilePath);
 
             if (!System.IO.File.Exists(rcFileName))
             {
                 MessageBox.Show("Remote Control image file does not exist.\r\nPlease, put it into the folder with file name below:\r\n" + rcFileName,"Warning!",MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                rcFileName = CommonPathes.ProgramFilesPath + "\\NoRC.png";
+                rcFileName = System.IO.Path.Combine(CommonPathes.ProgramFilesPath, "NoRC.png");
             }
 
             System.Drawing.Image image = System.Drawing.Image.FromFile(rcFileName);
