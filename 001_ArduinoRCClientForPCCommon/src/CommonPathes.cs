@@ -12,6 +12,6 @@ namespace ArduinoRCClientForPCCommon
         /// <summary>
         /// The path of the program data can change.
         /// </summary>
-        public static string ProgramDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Arduino LIRC PC Tools";
+        public static string ProgramDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Arduino LIRC PC Tools");
     }
 }
