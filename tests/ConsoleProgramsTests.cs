@@ -79,6 +79,7 @@ namespace ArduinoLIRCPCTools.Tests
                     Assert.DoesNotContain("RCREMOTE_" + name + "_H", sketch);
                 }
                 Assert.DoesNotContain("#include", sketch);
+                Assert.DoesNotContain("#endif", sketch);
                 Assert.DoesNotContain("after the endif", sketch);
             }
             finally
