@@ -74,6 +74,7 @@ namespace ArduinoLIRCPCTools.Tests
                 Assert.DoesNotContain("<!!!", sketch);
                 foreach (string name in new[] { a, b })
                 {
+                    Assert.Contains("\n#define LIRC_RC_" + name + "_KEY_POWER ", sketch);
                     Assert.Contains("const unsigned long LIRC_RC_" + name + "_Key_Codes[] = { LIRC_RC_" + name + "_KEY_POWER };", sketch);
                     Assert.Contains("case LIRC_REMOTE_CONTROL_" + name + ":\r\n         tempRCKeyCodes = LIRC_RC_" + name + "_Key_Codes[code];", sketch);
                     Assert.DoesNotContain("RCREMOTE_" + name + "_H", sketch);
