@@ -77,7 +77,13 @@ namespace ArduinoRCClientExample
                         control.SetKeyIndex((byte)keys.SelectedIndices[0]);
                     }
                 };
-                form.FormClosed += (sender, e) => remotes.SaveToXML();
+                form.FormClosed += (sender, e) =>
+                {
+                    if (!remotes.SaveToXML())
+                    {
+                        Console.WriteLine("The areas could not be saved to " + CommonPathes.ProgramDataPath);
+                    }
+                };
             }
 
             control.BuildRemoteControl(remote, source);

@@ -19,13 +19,13 @@ namespace ArduinoLIRCPCTools.Tests
                 return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             }
 
-            public void Click(int x, int y)
+            public new void Click(int x, int y)
             {
                 OnMouseClick(At(x, y));
                 OnMouseDoubleClick(At(x, y));
             }
 
-            public void Move(int x, int y)
+            public new void Move(int x, int y)
             {
                 OnMouseMove(At(x, y));
             }
@@ -81,6 +81,19 @@ namespace ArduinoLIRCPCTools.Tests
 
             Assert.Equal(new System.Drawing.Size(100, 80), mControl.Size);
             Assert.Equal(new System.Drawing.Point(100, 60), mControl.Location);
+        }
+
+        [Fact]
+        public void BuildRemoteControl_AgainWithARemoteOfFewerKeys_TakesItsKeys()
+        {
+            Show(SensitiveArea.eSources.Client);
+            RemoteControlInfo other = RemoteControlInfo.LoadFromXML(WriteDefinition("LG", 2));
+            other.Keys = new[] { other.Keys[0] };
+
+            mControl.BuildRemoteControl(other, SensitiveArea.eSources.Client);
+            mControl.Click(30, 50);
+
+            Assert.Equal(new[] { "Click 0", "DoubleClick 0" }, mEvents);
         }
 
         [Fact]

@@ -24,9 +24,21 @@ namespace ArduinoLIRCPCTools.Tests
             Assert.Equal(new[] { 0.25, 0.5, 0.25, 0.25 }, new[] { area.X, area.Y, area.Width, area.Height });
 
             rc.Keys[1].Area.X = 0.75;
-            rc.SaveToXML();
+            Assert.True(rc.SaveToXML());
 
             Assert.Equal(0.75, RemoteControlInfo.LoadFromXML(file).Keys[1].Area.X);
+        }
+
+        [Fact]
+        public void SaveToXML_ThatCannotWrite_SaysSo()
+        {
+            string file = WriteDefinition("LG", 1);
+            RemoteControlInfo rc = RemoteControlInfo.LoadFromXML(file);
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+
+            Assert.False(rc.SaveToXML());
+            Assert.False(new RemoteControlsCollection { RemoteControls = new[] { rc } }.SaveToXML());
         }
 
         [Fact]
@@ -52,7 +64,7 @@ namespace ArduinoLIRCPCTools.Tests
             {
                 rc.Keys[1].Area.Width = 0.5;
             }
-            all.SaveToXML();
+            Assert.True(all.SaveToXML());
 
             Assert.All(RemoteControlsCollection.LoadFromXML().RemoteControls, rc => Assert.Equal(0.5, rc.Keys[1].Area.Width));
         }

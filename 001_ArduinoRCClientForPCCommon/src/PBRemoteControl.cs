@@ -188,6 +188,7 @@ namespace ArduinoRCClientForPCCommon
         {
 
             mRemoteControl = rc;
+            mSensitiveAreas = null;
 
             mSource = source;
 

@@ -53,7 +53,11 @@ namespace ArduinoRCClientForPCCommon
             return r;
         }
 
-        public void SaveToXML()
+        /// <summary>
+        /// Saves this object to the XML file it was loaded from.
+        /// </summary>
+        /// <returns>True if the file was written, false if it could not be.</returns>
+        public bool SaveToXML()
         {
             try
             {
@@ -64,7 +68,9 @@ namespace ArduinoRCClientForPCCommon
                     x.Serialize(writer, this);
                 }
             }
-            catch { }
+            catch { return false; }
+
+            return true;
         }
     }
 }

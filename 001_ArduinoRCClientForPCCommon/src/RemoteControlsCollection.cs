@@ -43,8 +43,14 @@ namespace ArduinoRCClientForPCCommon
             return r;
         }
 
-        public void SaveToXML()
+        /// <summary>
+        /// Saves each RemoteControlInfo object to its XML file.
+        /// </summary>
+        /// <returns>True if every file was written, false if one could not be.</returns>
+        public bool SaveToXML()
         {
+            bool saved = true;
+
             try
             {
                 if (RemoteControls != null)
@@ -53,12 +59,14 @@ namespace ArduinoRCClientForPCCommon
                     {
                         if (remoteControl != null)
                         {
-                            remoteControl.SaveToXML();
+                            saved &= remoteControl.SaveToXML();
                         }
                     }
                 }
             }
             catch { }
+
+            return saved;
         }
     }
 }
