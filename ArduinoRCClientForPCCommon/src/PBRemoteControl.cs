@@ -222,7 +222,7 @@ namespace ArduinoRCClientForPCCommon
         {
             SuspendLayout();
 
-            Size = new Size((int)((double)mOriginalImageSize.Width / zoomFactor), (int)((double)mOriginalImageSize.Height / zoomFactor));
+            Size = new Size((int)(mOriginalImageSize.Width / zoomFactor), (int)(mOriginalImageSize.Height / zoomFactor));
             CenterRemoteControl();
 
             if (mSensitiveAreas == null)

@@ -1,4 +1,3 @@
-using ArduinoRCClientForPCCommon;
 using System;
 using System.IO;
 using System.Xml.Serialization;
@@ -41,8 +40,7 @@ namespace ArduinoRCClientForPCCommon
                 XmlSerializer x = new XmlSerializer(typeof(RemoteControlInfo));
                 TextReader t = new StreamReader(xmlFile);
 
-                object o = (object)x.Deserialize(t);
-                r = (RemoteControlInfo)o;
+                r = (RemoteControlInfo)x.Deserialize(t);
 
                 t.Close();
 
