@@ -27,13 +27,13 @@ namespace ArduinoRCClientForPCCommon
             Name = "ucRemoteControl";
             Size = new System.Drawing.Size(236, 221);
 
-            Paint += new System.Windows.Forms.PaintEventHandler(PRRemoteControl_Paint);
+            Paint += new System.Windows.Forms.PaintEventHandler(PBRemoteControl_Paint);
             MouseDown += new MouseEventHandler(PBRemoteControl_MouseDown);
-            MouseWheel += new MouseEventHandler(PRRemoteControl_MouseWheel);
-            MouseMove += new System.Windows.Forms.MouseEventHandler(PRRemoteControl_MouseMove);
+            MouseWheel += new MouseEventHandler(PBRemoteControl_MouseWheel);
+            MouseMove += new System.Windows.Forms.MouseEventHandler(PBRemoteControl_MouseMove);
             MouseUp += new MouseEventHandler(PBRemoteControl_MouseUp);
-            MouseClick += new System.Windows.Forms.MouseEventHandler(PRRemoteControl_MouseClick);
-            MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(PRRemoteControl_MouseDoubleClick);
+            MouseClick += new System.Windows.Forms.MouseEventHandler(PBRemoteControl_MouseClick);
+            MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(PBRemoteControl_MouseDoubleClick);
 
             ResumeLayout(false);
 
@@ -107,7 +107,7 @@ namespace ArduinoRCClientForPCCommon
             }
         }
 
-        void PRRemoteControl_MouseMove(object sender, MouseEventArgs e)
+        void PBRemoteControl_MouseMove(object sender, MouseEventArgs e)
         {
             if (mSensitiveAreas != null)
             {
@@ -121,7 +121,7 @@ namespace ArduinoRCClientForPCCommon
             }
         }
 
-        void PRRemoteControl_MouseClick(object sender, MouseEventArgs e)
+        void PBRemoteControl_MouseClick(object sender, MouseEventArgs e)
         {
             if (mSensitiveAreas != null)
             {
@@ -135,7 +135,7 @@ namespace ArduinoRCClientForPCCommon
             }
         }
 
-        void PRRemoteControl_MouseDoubleClick(object sender, MouseEventArgs e)
+        void PBRemoteControl_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             if (mSensitiveAreas != null)
             {
@@ -149,7 +149,7 @@ namespace ArduinoRCClientForPCCommon
             }
         }
 
-        void PRRemoteControl_MouseWheel(object sender, MouseEventArgs e)
+        void PBRemoteControl_MouseWheel(object sender, MouseEventArgs e)
         {
             if (ModifierKeys == Keys.Control)
             {
@@ -162,7 +162,7 @@ namespace ArduinoRCClientForPCCommon
             }
         }
 
-        private void PRRemoteControl_Paint(object sender, PaintEventArgs e)
+        private void PBRemoteControl_Paint(object sender, PaintEventArgs e)
         {
             if (mSensitiveAreas != null)
             {
